@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine;
 
-public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+public enum TouchPhase { Began, Stationary, Ended }
 
 public struct Touch
 {
