@@ -253,7 +253,7 @@ public static class Player
     {
         foreach (var script in objects.SelectMany(o => o.components).OfType<MonoBehaviour>().ToList())
         {
-            if (script.destroyed || !script.enabled || !script.gameObject.activeInHierarchy)
+            if (!script.enabled || !script.gameObject.activeInHierarchy)
                 continue;
             if (!script.started)
             {
