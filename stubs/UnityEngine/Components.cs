@@ -15,7 +15,7 @@ public struct Touch
 }
 
 // A phone: a touch screen, an accelerometer and the keyboard's Horizontal axis, set by the host.
-// It has no mouse.
+// It has no mouse, but as on a phone the first touch also plays the left mouse button.
 public static class Input
 {
     public static Vector3 acceleration;
@@ -23,9 +23,11 @@ public static class Input
     static readonly List<Touch> fingers = new();
 
     public static float GetAxis(string axisName) => axisName == "Horizontal" ? horizontal : 0;
-    public static bool GetMouseButtonDown(int button) => false;
-    public static bool GetMouseButtonUp(int button) => false;
-    public static Vector3 mousePosition => new();
+    public static bool GetMouseButtonDown(int button) => MouseIs(button, TouchPhase.Began);
+    public static bool GetMouseButton(int button) => button == 0 && fingers.Count > 0 && fingers[0].phase != TouchPhase.Ended;
+    public static bool GetMouseButtonUp(int button) => MouseIs(button, TouchPhase.Ended);
+    static bool MouseIs(int button, TouchPhase phase) => button == 0 && fingers.Count > 0 && fingers[0].phase == phase;
+    public static Vector3 mousePosition => fingers.Count > 0 ? fingers[0].position : new();
     public static int touchCount => fingers.Count;
     public static Touch[] touches => fingers.ToArray();
     public static Touch GetTouch(int index) => fingers[index];
