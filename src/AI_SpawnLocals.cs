@@ -24,9 +24,9 @@ public class AI_SpawnLocals : MonoBehaviour
 
     void ResetCounter()
     {
-        // amount / 20 is integer division, so the delay drops one second per 20 spawns. For
-        // example, interval 3 and amount 45 give 1 ± tolerance.
-        interval_counter = -amount / 20 + this.interval + Random.Range(-this.interval_tolerance, this.interval_tolerance);
+        // amount / 20 is integer division, so the delay drops one second per 20 spawns, down to 1.
+        // For example, interval 3 and amount 45 give 1 ± tolerance.
+        interval_counter = -Mathf.Min(amount / 20, this.interval - 1) + this.interval + Random.Range(-this.interval_tolerance, this.interval_tolerance);
     }
 
     // Update is called once per frame

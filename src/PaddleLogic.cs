@@ -130,7 +130,7 @@ public class PaddleLogic : MonoBehaviour
                 ApplyBoost(speedboost);
             }
         }
-        if (Input.touchCount == 0 && currentstroke != null)
+        if (Input.touchCount == 0 && currentstroke != null && !Input.GetMouseButton(0))
         {
             Vector2 speedboost = CalculateBoost(currentstroke, laststroke);
             laststroke = currentstroke;
@@ -155,7 +155,8 @@ public class PaddleLogic : MonoBehaviour
             if (currentstroke == null)
             {
                 // The side is fixed at touch-down, relative to the surfer's screen x.
-                currentstroke = new Stroke(Input.touches[0].position, (Input.touches[0].position.x > screenPos.x));
+                if (Input.GetTouch(0).phase != TouchPhase.Ended)
+                    currentstroke = new Stroke(Input.touches[0].position, (Input.touches[0].position.x > screenPos.x));
             }
             else
             {

@@ -88,6 +88,7 @@ public class GameTests
         float velocity = body.velocity.y, speed = water.speed;
         Do("wait 0.1");
         Assert.True(body.velocity.y > velocity + 0.25f);
+        Assert.Equal(0, body.velocity.x);
         Assert.True(water.speed > speed);
         Assert.False(SurferShows("sprite1"));
         Assert.True(SurferShows("sprite2"));
@@ -209,18 +210,21 @@ public class GameTests
     }
 
     [Fact]
-    public void SpawnDelayDropsASecondPerTwentySpawns()
+    public void SpawnDelayDropsASecondPerTwentySpawnsDownToOne()
     {
         Play();
         Do("wait 0.1");
         var locals = GameObject.Find("Locals").GetComponent<AI_SpawnLocals>();
         locals.interval = 3;
         locals.interval_tolerance = 0;
-        locals.interval_counter = 0;
-        typeof(AI_SpawnLocals).GetField("amount", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(locals, 45);
-        Do("wait 0.01");
-        Assert.True(Shown("Local46"));
-        Assert.Equal(1, locals.interval_counter, 3);
+        foreach (var (amount, delay) in new[] { (25, 2), (65, 1) })
+        {
+            locals.interval_counter = 0;
+            typeof(AI_SpawnLocals).GetField("amount", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(locals, amount);
+            Do("wait 0.01");
+            Assert.True(Shown("Local" + (amount + 1)));
+            Assert.Equal(delay, locals.interval_counter, 3);
+        }
     }
 
     [Fact]

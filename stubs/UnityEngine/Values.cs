@@ -1,5 +1,5 @@
 // A stand-in for the Unity engine, written from the scripts' calls: not the engine.
-// Vectors, colours, random numbers, time, the log and WaitForSeconds.
+// Vectors, colours, Mathf, random numbers, time, the log and WaitForSeconds.
 using System;
 
 namespace UnityEngine;
@@ -46,6 +46,11 @@ public struct Color
     public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
     public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
+}
+
+public static class Mathf
+{
+    public static int Min(int a, int b) => System.Math.Min(a, b);
 }
 
 public static class Random
