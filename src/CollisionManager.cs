@@ -115,6 +115,7 @@ public class CollisionManager : MonoBehaviour
             if (timeLeft < 0)
             { 
                GameLogic.instance.EndScene(GameData.Outcome.Fail_out_of_bounds, 1f);
+               countdown = false;
            }
         }
     }

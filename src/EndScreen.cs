@@ -12,7 +12,7 @@ public class EndScreen : MonoBehaviour
     void Start()
     {
         // The cast truncates, so 12.9 is shown as 12 meters.
-        var txt = "you were "+(int)GameData.instance.distanceRemaining + " meters from the swell";
+        var txt = "you were "+(int)(GameData.instance?.distanceRemaining ?? 0) + " meters from the swell";
         remainingDistanceTextbox1.text = txt;
         remainingDistanceTextbox2.text = txt;
         Debug.Log("Show endscreen for " + GameData.instance);
