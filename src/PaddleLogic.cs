@@ -73,8 +73,8 @@ public class PaddleLogic : MonoBehaviour
         }
     }
 
-    GameObject s1;
-    GameObject s2;
+    GameObject sprite1;
+    GameObject sprite2;
     void Awake()
     {
         instance = this;
@@ -90,8 +90,8 @@ public class PaddleLogic : MonoBehaviour
         GameData.instance.timePassed = 0;
         GameData.instance.distanceRemaining = initialDistance;
         // Both children must exist. If one is missing, Find returns null and this throws.
-        s1 = surfer.transform.Find("sprite1").gameObject;
-        s2 = surfer.transform.Find("sprite2").gameObject;
+        sprite1 = surfer.transform.Find("sprite1").gameObject;
+        sprite2 = surfer.transform.Find("sprite2").gameObject;
     }
 
     // Update is called once per frame
@@ -117,15 +117,15 @@ public class PaddleLogic : MonoBehaviour
             laststroke = currentstroke;
             currentstroke = null;
 
-            bool apply2 = true;
+            bool applyBoost = true;
             if (GameLogic.instance.tutorialIsRunning)
             {
                 if (!GameLogic.instance.ContinueTutorial(laststroke))
                 {
-                    apply2 = false;
+                    applyBoost = false;
                 }
             }
-            if (apply2)
+            if (applyBoost)
             {
                 ApplyBoost(speedboost);
             }
@@ -136,15 +136,15 @@ public class PaddleLogic : MonoBehaviour
             laststroke = currentstroke;
             currentstroke = null;
 
-            bool apply2 = true;
+            bool applyBoost = true;
             if (GameLogic.instance.tutorialIsRunning)
             {
                 if (!GameLogic.instance.ContinueTutorial(laststroke))
                 {
-                    apply2 = false;
+                    applyBoost = false;
                 }
             }
-            if (apply2)
+            if (applyBoost)
             {
                 ApplyBoost(speedboost);
             }
@@ -218,8 +218,8 @@ public class PaddleLogic : MonoBehaviour
     void ApplyBoost(Vector2 speedboost)
     {
         this.speedboost += speedboost;
-        s1.SetActive(laststroke.side);
-        s2.SetActive(!laststroke.side);
+        sprite1.SetActive(laststroke.side);
+        sprite2.SetActive(!laststroke.side);
     }
 
     private Vector2 CalculateBoost(Stroke currentstroke, Stroke laststroke)
