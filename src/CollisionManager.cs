@@ -105,7 +105,7 @@ public class CollisionManager : MonoBehaviour
             // 1, and 0 as time runs out.
             if (timeLeft < countdown_time_display && countdown_time_display >= 0)
             {
-                countdown_text.text = countdown_time_display.ToString() + "";
+                countdown_text.text = countdown_time_display.ToString();
                 Debug.Log("You have " + countdown_time_display + " seconds to comply");
 
                 countdown_time_display--;

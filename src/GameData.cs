@@ -47,9 +47,7 @@ public class GameData : MonoBehaviour
         int minutes = (int)(timer / 60);
         int seconds = (int)(timer % 60);
         int fraction = (int)((timer % 1) * 1000);
-        string timerText = string.Format("{0:00}:{1:00}.{2:000}", minutes, seconds, fraction);
-
-        return timerText;
+        return string.Format("{0:00}:{1:00}.{2:000}", minutes, seconds, fraction);
 
     }
 }

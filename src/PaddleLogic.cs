@@ -49,7 +49,7 @@ public class PaddleLogic : MonoBehaviour
         /// </summary>
         internal Vector2 CalcDirection()
         {
-            return ((start - stop)).normalized;
+            return (start - stop).normalized;
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ public class PaddleLogic : MonoBehaviour
         /// </summary>
         internal float CalcStrength()
         {
-            float m = ((start - stop).magnitude);
+            float m = (start - stop).magnitude;
             if (m > max_swipe_length)
             {
                 return 1f;
